@@ -223,7 +223,7 @@ public class PlayerMove : MonoBehaviour
         {
             // The request flag is cleared whether or not a charge fired, so one press fires at
             // most once.
-            if (emp_cnt <= emp_max)
+            if (emp_cnt < emp_max)
             {
                 GameObject EMPeff = Instantiate(eff_EMP, gameObject.transform);
                 emp_cnt++;
@@ -285,7 +285,6 @@ public class PlayerMove : MonoBehaviour
             else
                 time_cnt = 0f;
 
-            // Each uses the first object found with its tag, not the nearest one.
             FindClosestEnemy();
             FindClosestEnemyMissile();
         }
@@ -370,33 +369,45 @@ public class PlayerMove : MonoBehaviour
 
     private void FindClosestEnemyMissile()
     {
-        GameObject go_missle = GameObject.FindGameObjectWithTag("EnemyMissile") ;
-        if (go_missle != null)
+        GameObject closest = null;
+        float distance = Mathf.Infinity;
+        Vector3 position = transform.position;
+        foreach (GameObject go_missle in GameObject.FindGameObjectsWithTag("EnemyMissile"))
         {
-            GameObject closest = null;
-            float distance = Mathf.Infinity;
-            Vector3 position = transform.position;
             Vector3 diff = go_missle.transform.position - position;
             float curDistance = diff.sqrMagnitude;
-
+            if (curDistance < distance)
+            {
+                closest = go_missle;
+                distance = curDistance;
+            }
+        }
+        if (closest != null)
+        {
             // Volume falls with squared distance: 20 units away gives 100 / 400 = 0.25;
             // AudioSource caps volume at 1.
-            missile_e.volume = 100 / curDistance;
+            missile_e.volume = 100 / distance;
         }
     }
 
     private void FindClosestEnemy()
     {
-        GameObject go_enemy = GameObject.FindGameObjectWithTag("Enemy");
-        if (go_enemy != null)
+        GameObject closest = null;
+        float distance = Mathf.Infinity;
+        Vector3 position = transform.position;
+        foreach (GameObject go_enemy in GameObject.FindGameObjectsWithTag("Enemy"))
         {
-            GameObject closest = null;
-            float distance = Mathf.Infinity;
-            Vector3 position = transform.position;
             Vector3 diff = go_enemy.transform.position - position;
             float curDistance = diff.sqrMagnitude;
-
-            enemy_s.volume = 100 / curDistance;
+            if (curDistance < distance)
+            {
+                closest = go_enemy;
+                distance = curDistance;
+            }
+        }
+        if (closest != null)
+        {
+            enemy_s.volume = 100 / distance;
         }
     }
 }

@@ -62,6 +62,14 @@ public class ResultManager : MonoBehaviour {
         MissileBest();
         MissileTotal();
 
+        // The rank grade is how many grade_point thresholds the missile total has reached.
+        int nClassGrade = 0;
+        while (nClassGrade < grade_point.Length && PlayerPrefs.GetInt("MHit_Total") >= grade_point[nClassGrade])
+        {
+            nClassGrade++;
+        }
+        PlayerPrefs.SetInt("ClassGrade", nClassGrade);
+
         yield return null;
     }
 

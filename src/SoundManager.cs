@@ -59,5 +59,6 @@ public class SoundManager : MonoBehaviour {
     }
     public void PlayDeadSFX()
     {
+        soundSFX.snd_destroyed.Play();
     }
 }
