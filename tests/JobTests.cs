@@ -37,6 +37,17 @@ public class JobTests
         return pm.gameObject.GetComponentsInChildren<Animator>().Length - before;
     }
 
+    // Bests and totals kept from earlier runs.
+    static void Stored(float lifeBest, float lifeTotal, int enemyBest, int enemyTotal, int missileBest, int missileTotal)
+    {
+        PlayerPrefs.SetFloat("Life_Best", lifeBest);
+        PlayerPrefs.SetFloat("Life_Total", lifeTotal);
+        PlayerPrefs.SetInt("Enemy_Best", enemyBest);
+        PlayerPrefs.SetInt("Enemy_Total", enemyTotal);
+        PlayerPrefs.SetInt("MHit_Best", missileBest);
+        PlayerPrefs.SetInt("MHit_Total", missileTotal);
+    }
+
     [Fact]
     public void Flight_counts_life_time_on_the_hud_and_warns_of_the_nearest_missile()
     {
@@ -200,12 +211,7 @@ public class JobTests
     [Fact]
     public void Result_shows_run_best_and_total_and_reports_the_time_when_signed_in()
     {
-        PlayerPrefs.SetFloat("Life_Best", 20f);
-        PlayerPrefs.SetFloat("Life_Total", 100f);
-        PlayerPrefs.SetInt("Enemy_Best", 2);
-        PlayerPrefs.SetInt("Enemy_Total", 10);
-        PlayerPrefs.SetInt("MHit_Best", 9);
-        PlayerPrefs.SetInt("MHit_Total", 20);
+        Stored(20f, 100f, 2, 10, 9, 20);
         GameManager.life_time = 12.345f;
         GameManager.hit_Enemy = 4;
         GameManager.hit_Missile = 7;
@@ -252,12 +258,7 @@ public class JobTests
     [Fact]
     public void Score_panels_show_each_stat_and_keep_best_and_total()
     {
-        PlayerPrefs.SetFloat("Life_Best", 9f);
-        PlayerPrefs.SetFloat("Life_Total", 1f);
-        PlayerPrefs.SetInt("Enemy_Best", 1);
-        PlayerPrefs.SetInt("Enemy_Total", 10);
-        PlayerPrefs.SetInt("MHit_Best", 5);
-        PlayerPrefs.SetInt("MHit_Total", 4);
+        Stored(9f, 1f, 1, 10, 5, 4);
         GameManager.life_time = 5.5f;
         GameManager.hit_Enemy = 3;
         GameManager.hit_Missile = 2;
