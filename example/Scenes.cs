@@ -78,7 +78,7 @@ public static class Scenes
         Add<ParticleSystem>("flare", pm.player_img.transform);
         pm.base_explosion = Obj("explosion", null, false);
         pm.base_explosion.AddComponent<Animator>();
-        pm.eff_EMP = Obj("EMP", player.transform);
+        pm.eff_EMP = Obj("EMP", player.transform, false);
         pm.eff_EMP.AddComponent<Animator>();
         pm.target_enemy = new List<GameObject>();
         pm.bRealCrash = true;
