@@ -24,9 +24,8 @@ public class LifeTimeScore : MonoBehaviour {
     {
         if (!PlayerPrefs.HasKey("Life_Best"))
         {
-            // When the key is missing it is only created here, so this run's time is not compared
-            // on that call.
-            PlayerPrefs.SetFloat("Life_Best", 0);
+            // The first game's time is the first best.
+            PlayerPrefs.SetFloat("Life_Best", GameManager.life_time);
         }
         else
         {

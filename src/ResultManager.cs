@@ -77,7 +77,7 @@ public class ResultManager : MonoBehaviour {
     {
         if (!PlayerPrefs.HasKey("Life_Best"))
         {
-            PlayerPrefs.SetFloat("Life_Best", 0);
+            PlayerPrefs.SetFloat("Life_Best", float.Parse(time_now.text));
         }
         else
         {
@@ -117,7 +117,7 @@ public class ResultManager : MonoBehaviour {
     {
         if (!PlayerPrefs.HasKey("Enemy_Best"))
         {
-            PlayerPrefs.SetInt("Enemy_Best", 0);
+            PlayerPrefs.SetInt("Enemy_Best", int.Parse(enemy_now.text));
         }
         else
         {
@@ -143,7 +143,7 @@ public class ResultManager : MonoBehaviour {
     {
         if (!PlayerPrefs.HasKey("MHit_Best"))
         {
-            PlayerPrefs.SetInt("MHit_Best", 0);
+            PlayerPrefs.SetInt("MHit_Best", int.Parse(missile_now.text));
         }
         else
         {

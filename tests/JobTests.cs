@@ -228,6 +228,12 @@ public class JobTests
         Scenes.Run(0.1f);
         Assert.Equal(1234, Social.scores["YOUR_LEADERBOARD_ID"]);
         Assert.Equal(34, PlayerPrefs.GetInt("MHit_Total"));
+
+        // The first game ever: no bests are kept yet, so this run's are the bests.
+        PlayerPrefs.DeleteAll();
+        rm = Scenes.BuildResult();
+        Scenes.Run(0.1f);
+        Assert.Equal(new[] { "12.35", "4", "7" }, new[] { rm.time_best.text, rm.enemy_best.text, rm.missile_best.text });
     }
 
     [Fact]
@@ -274,6 +280,12 @@ public class JobTests
             p.gameObject.GetComponentsInChildren<Text>(), t => t.text)));
         Assert.Equal(new[] { "5.50 9.00 6.50", "3 3 13", "2 5 6" }, shown);
         Assert.Equal(13, PlayerPrefs.GetInt("Enemy_Total"));
+
+        PlayerPrefs.DeleteAll();
+        LifeTimeScore first = Scenes.Add<LifeTimeScore>("first");
+        Scenes.Fill<Text>(first);
+        Scenes.Run(0.1f);
+        Assert.Equal("5.50", first.BestScore.text);
     }
 
     [Fact]
