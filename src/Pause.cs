@@ -6,7 +6,7 @@ public class Pause : MonoBehaviour {
     // Use this for initialization
     void Start()
     {
-        bool pause = false;
+        pause = false;
     }
 
     /// <summary>

@@ -44,9 +44,9 @@ public class ResultManager : MonoBehaviour {
     // Use this for initialization
     IEnumerator Start()
     {
-        float now_time = GameManager.life_time;
-        int now_enemy = GameManager.hit_Enemy;
-        int now_missile = GameManager.hit_Missile;
+        now_time = GameManager.life_time;
+        now_enemy = GameManager.hit_Enemy;
+        now_missile = GameManager.hit_Missile;
 
         time_now.text = GameManager.life_time.ToString("N2");
         enemy_now.text = GameManager.hit_Enemy.ToString();
