@@ -246,8 +246,6 @@ public class ResultManager : MonoBehaviour {
     public IEnumerator _onClick_Close_ClassPanel()
     {
         float count = 0;
-        
-        count = 0;
         while (count < 1)
         {
             yield return null;
