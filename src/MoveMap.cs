@@ -15,9 +15,9 @@ public class MoveMap : MonoBehaviour {
 	/// </summary>
 	void FixedUpdate () {
 
-        Vector3 dest = (PlayerMove.me.transform.position - transform.position).normalized * Time.deltaTime * speed;
+        Vector3 step = (PlayerMove.me.transform.position - transform.position).normalized * Time.deltaTime * speed;
         
-        transform.position = transform.position + new Vector3(dest.x, dest.y, 0);
+        transform.position = transform.position + new Vector3(step.x, step.y, 0);
     }    
     
 }

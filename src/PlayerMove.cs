@@ -42,7 +42,7 @@ public class PlayerMove : MonoBehaviour
     private float autoCNT;
     private int emp_cnt;
     private int emp_max;
-    private int enemy_cnt;
+    private int emp_next_hit;
 
     public SpriteRenderer[] elist;
     [HideInInspector]
@@ -161,7 +161,7 @@ public class PlayerMove : MonoBehaviour
         emp_max = 3;
         CheckEMP();
 
-        enemy_cnt = 10;
+        emp_next_hit = 10;
 
         eff_EMP.gameObject.SetActive(false);
         autoCNT = 0;
@@ -213,10 +213,10 @@ public class PlayerMove : MonoBehaviour
         eff_jet_engine();
         // Each threshold of missile hits grants one more charge: at 10 hits emp_max 4 and next is
         // 30, then 5 and 60, then 6 and 100.
-        if (GameManager.hit_Missile >= enemy_cnt)
+        if (GameManager.hit_Missile >= emp_next_hit)
         {
             emp_max++;
-            enemy_cnt = enemy_cnt + ((emp_max - 2) * 10);
+            emp_next_hit = emp_next_hit + ((emp_max - 2) * 10);
         }
 
         if (GameManager.Instance.isEMP)
